@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[System.Serializable]
+public class Checkpoint : MonoBehaviour
+{
+	public virtual void OnTriggerEnter(Collider trigger)
+	{
+		tag = "Checked";
+	}
+}
