@@ -99,9 +99,7 @@ public class Timer : MonoBehaviour
 
 	public virtual void Update()
 	{
-		bool check = true;
-
-		if (!isFinished && start == check)
+		if (!isFinished && start)
 			pastTime += Time.deltaTime;
 
 		guiTime.text = "Time elapsed\n" + pastTime;
@@ -113,7 +111,6 @@ public class Timer : MonoBehaviour
 
 	public virtual void OnGUI()
 	{
-		bool save = true;
 		GUI.skin = customSkin;
 
 		if (!OnMenu && GUI.Button(new Rect(Screen.width / 2 - 50, 0, 300, 30), "Menu", "MenuButton"))
@@ -140,7 +137,7 @@ public class Timer : MonoBehaviour
 			if (PlayerPrefs.HasKey("PlayerName"))
 				name = PlayerPrefs.GetString("PlayerName");
 
-			if (!OnMenu && isFinished == save && !Scoreboard)
+			if (!OnMenu && isFinished && !Scoreboard)
 			{
 
 				if (pastTime <= PlayerPrefs.GetFloat(PrefCar) && !OnMenu || PlayerPrefs.GetFloat(PrefCar) == 0)
