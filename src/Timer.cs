@@ -44,7 +44,7 @@ public class Timer : MonoBehaviour
 
 	public string addScoreUrl = "http://scores.example/public/cars/addscore.php?";
 
-	public object CarObj;
+	public GameObject CarObj;
 
 	private string PrefCar = "Hyra";
 
@@ -55,13 +55,13 @@ public class Timer : MonoBehaviour
 		guiCountDown.enabled = true;
 		StartCoroutine(GameStart());
 
-		if (((GameObject)CarObj).name == "Hyra(Clone)")
+		if (CarObj.name == "Hyra(Clone)")
 			PrefCar = "Hyra";
 
-		if (((GameObject)CarObj).name == "Onda(Clone)")
+		if (CarObj.name == "Onda(Clone)")
 			PrefCar = "Onda";
 
-		if (((GameObject)CarObj).name == "Pem(Clone)")
+		if (CarObj.name == "Pem(Clone)")
 			PrefCar = "Pem";
 
 		highScore.text = "Personal Best: " + PlayerPrefs.GetFloat(PrefCar);
@@ -170,7 +170,7 @@ public class Timer : MonoBehaviour
 				if (isVisible && GUI.Button(new Rect(Screen.width / 2 - 130, Screen.height - 300, 300, 40), "OK"))
 				{
 					if (pastTime <= PlayerPrefs.GetFloat(PrefCar))
-						StartCoroutine(postScore(((GameObject)CarObj).name, name, PlayerPrefs.GetFloat(PrefCar)));
+						StartCoroutine(postScore(CarObj.name, name, PlayerPrefs.GetFloat(PrefCar)));
 
 					showMoreGui = true;
 					isVisible = false;
