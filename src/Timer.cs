@@ -215,11 +215,10 @@ public class Timer : MonoBehaviour
 		}
 	}
 
-	public virtual IEnumerator postScore(object car, object name, object score)
+	public virtual IEnumerator postScore(string car, string name, float score)
 	{
-		string x = string.Concat(car, name, score, secretKey);
-		string hash = Md5.Md5Sum(x);
-		string highscore_url = addScoreUrl + "name=" + WWW.EscapeURL((string)name) + "&score=" + score + "&car=" + car + "&hash=" + hash;
+		string hash = Md5.Md5Sum(string.Concat(car, name, score, secretKey));
+		string highscore_url = addScoreUrl + "name=" + WWW.EscapeURL(name) + "&score=" + score + "&car=" + car + "&hash=" + hash;
 
 		// Post the URL to the site and create a download object to get the result.
 		WWW hs_post = new WWW(highscore_url);
